@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the game as a new player on a new device: first scene, frames, then taps.
+/// </summary>
+public abstract class GameTest
+{
+	protected GameTest()
+	{
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
+		Restart();
+	}
+
+	/// <summary>
+	/// Quits and starts the game again on the same device.
+	/// </summary>
+	protected static void Restart()
+	{
+		Engine.Reset();
+		Device.Start();
+		Engine.RunFrames(1);
+	}
+
+	protected static string Do(string command)
+	{
+		return Device.Run(command);
+	}
+
+	protected static T Find<T>() where T : UnityEngine.Object
+	{
+		return UnityEngine.Object.FindObjectOfType<T>();
+	}
+}
