@@ -38,6 +38,11 @@ public static class DialogManager
 		return dialog;
 	}
 
+	public static DialogBase GetTopDialog()
+	{
+		return dialogs.Count > 0 ? dialogs[dialogs.Count - 1] : null;
+	}
+
 	public static void Remove(DialogBase dialog)
 	{
 		dialogs.Remove(dialog);

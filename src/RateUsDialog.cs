@@ -39,6 +39,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext>
     public override void Initialize(DialogContext context)
     {
         base.Initialize(context);
+        key = dialogContext?.Key;
         UpdateRateStars();
         starSlider.onValueChanged.AddListener(OnStarSliderChangeValue);
         submitButton.onClick.AddListener(OnSubmitButtonClicked);

@@ -23,4 +23,21 @@ public abstract class SceneBaseController : MonoBehaviour
 	}
 
 	protected abstract void GoBack();
+
+	void Update()
+	{
+		// The device's back key closes the open dialog first.
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			var dialog = DialogManager.GetTopDialog();
+			if (dialog != null)
+			{
+				dialog.OnEscapeClose();
+			}
+			else
+			{
+				GoBack();
+			}
+		}
+	}
 }

@@ -31,6 +31,25 @@ public abstract class GameTest
 		return Device.Run(command);
 	}
 
+	/// <summary>
+	/// What the game prints while the action runs: reported events, opened links.
+	/// </summary>
+	protected static string Printed(Action action)
+	{
+		var was = Console.Out;
+		var printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(was);
+		}
+		return printed.ToString();
+	}
+
 	protected static T Find<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectOfType<T>();
