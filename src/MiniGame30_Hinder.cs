@@ -70,7 +70,7 @@ public class MiniGame30_Hinder : MonoBehaviour
     }
     
     /// <summary>
-    /// A car hit always resets the car, even if the barrier is hidden.
+    /// A car hit resets the car only while the barrier shows.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D other)
     {   
@@ -81,7 +81,7 @@ public class MiniGame30_Hinder : MonoBehaviour
             Close();
         }
 
-        if (other.gameObject == car)
+        if (other.gameObject == car && show)
         {
             _miniGame303.DoReset();
         }

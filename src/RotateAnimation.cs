@@ -33,5 +33,6 @@ public class RotateAnimation : MonoBehaviour
 	public void StartAnim()
 	{
 		isCancled = false;
+		lastTime = Time.realtimeSinceStartup;
 	}
 }
