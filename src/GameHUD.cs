@@ -126,6 +126,8 @@ public class GameHUD : MonoSingleton<GameHUD>
         if (!isLastLevel)
         {
             GameData.GotoNext(currentLevel, cosnumeHeart, () =>{
+                // The heart is removed at once while its animation plays.
+                MonoSingleton<StrengthController>.Instance.RemoveHeart(1);
                 strengthView.DoRemoveHearAnim(arrow.transform.position,() =>
                 {
                     SceneNavigator.GoGame(TransitionType.Flash);
@@ -140,12 +142,6 @@ public class GameHUD : MonoSingleton<GameHUD>
             // The last level opens the chapter list instead of going on; ChapterId is 1-based, so
             // it is shifted to an index.
             DialogManager.ShowDialog(DialogType.ChapterListDialog, new ChapterListDialogContext(GameData.GetChapterVoByLevel(currentLevel).ChapterId - 1, false, null, -1), DialogShowOption.STACK);
-        }
-
-        if (cosnumeHeart && !isLastLevel)
-        {
-            // The heart is removed at once while its animation plays in the GotoNext callback.
-            MonoSingleton<StrengthController>.Instance.RemoveHeart(1);
         }
     }
 

@@ -12,16 +12,23 @@ public abstract class GameTest
 {
 	protected GameTest()
 	{
+		Engine.Reset();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
-		Restart();
+		Start();
 	}
 
 	/// <summary>
-	/// Quits and starts the game again on the same device.
+	/// Quits, saving PlayerPrefs as Unity does, and starts the game again on the same device.
 	/// </summary>
 	protected static void Restart()
 	{
+		PlayerPrefs.Save();
 		Engine.Reset();
+		Start();
+	}
+
+	private static void Start()
+	{
 		Device.Start();
 		Engine.RunFrames(1);
 	}
