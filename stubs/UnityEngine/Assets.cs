@@ -193,11 +193,9 @@ public class AudioSource : Behaviour
 	public AudioClip clip { get; set; }
 	public bool mute { get; set; }
 	public bool loop { get; set; }
-	public float volume { get; set; } = 1;
 	public bool isPlaying { get; private set; }
 	public void Play() => isPlaying = true;
 	public void Stop() => isPlaying = false;
-	public void PlayOneShot(AudioClip clip) { }
 }
 
 public class Camera : Behaviour { }

@@ -109,13 +109,9 @@ namespace UnityEngine
 			.Select(l => l.Split('=')).ToDictionary(p => Uri.UnescapeDataString(p[0]), p => Uri.UnescapeDataString(p[1]));
 
 		public static int GetInt(string key, int defaultValue = 0) => D.TryGetValue(key, out var s) && int.TryParse(s, NumberStyles.Integer, C, out var v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0) => D.TryGetValue(key, out var s) && float.TryParse(s, NumberStyles.Float, C, out var v) ? v : defaultValue;
 		public static string GetString(string key, string defaultValue = "") => D.TryGetValue(key, out var s) ? s : defaultValue;
 		public static void SetInt(string key, int value) => D[key] = value.ToString(C);
-		public static void SetFloat(string key, float value) => D[key] = value.ToString("R", C);
 		public static void SetString(string key, string value) => D[key] = value ?? "";
-		public static bool HasKey(string key) => D.ContainsKey(key);
-		public static void DeleteKey(string key) => D.Remove(key);
 
 		public static void Save()
 		{

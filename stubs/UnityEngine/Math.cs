@@ -29,7 +29,6 @@ public struct Vector3
 	public static Vector3 zero => default;
 	public static Vector3 one => new(1, 1, 1);
 	public static Vector3 forward => new(0, 0, 1);
-	public static Vector3 up => new(0, 1, 0);
 	public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 	public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 	public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
@@ -47,7 +46,6 @@ public struct Vector3
 public struct Quaternion
 {
 	Vector3 e;
-	public static Quaternion identity => default;
 	public Vector3 eulerAngles { get => e; set => e = Euler(value).e; }
 	public static Quaternion Euler(float x, float y, float z) => new() { e = new(Mathf.Repeat(x, 360), Mathf.Repeat(y, 360), Mathf.Repeat(z, 360)) };
 	public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
@@ -58,20 +56,13 @@ public static class Mathf
 {
 	public const float PI = MathF.PI, Rad2Deg = 180f / PI;
 	public static float Abs(float f) => Math.Abs(f);
-	public static float Min(float a, float b) => Math.Min(a, b);
-	public static int Min(int a, int b) => Math.Min(a, b);
-	public static float Max(float a, float b) => Math.Max(a, b);
 	public static int Max(int a, int b) => Math.Max(a, b);
 	public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 	public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 	public static float Clamp01(float v) => Clamp(v, 0, 1);
 	public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
-	public static float Sin(float f) => MathF.Sin(f);
-	public static float Cos(float f) => MathF.Cos(f);
 	public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-	public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 	public static float Repeat(float t, float length) => t - MathF.Floor(t / length) * length;
-	public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), 1e-35f);
 }
 
 public struct Color

@@ -180,8 +180,6 @@ public class MonoBehaviour : Behaviour
 		return c;
 	}
 
-	public void StopAllCoroutines() { foreach (var c in Engine.cos) if (c.o == this) c.done = true; }
-
 	// A message (Awake, Start, OnTriggerEnter2D...), public or not, on the script's type or a base type.
 	internal void Call(string name, Collider2D other = null)
 	{
