@@ -39,6 +39,7 @@ public class HintDialog : DialogBase<HintDialogContext>
     [SerializeField] private GameObject videoLoading;
 
     private List<HintDialogItem> items;
+    private List<Texture> textures = new List<Texture>();
     private HintVO hintVO;
     private int currentLevel;
     private int currentStep;
@@ -84,6 +85,8 @@ public class HintDialog : DialogBase<HintDialogContext>
 
         base.WillClose();
         RemoveEvents();
+        foreach (var texture in textures)
+            Destroy(texture);
     }
 
     private void AddEvents()
@@ -167,6 +170,7 @@ public class HintDialog : DialogBase<HintDialogContext>
         // The 1x1 size is replaced by LoadImage with the decoded image's size.
         var tex = new Texture2D(1, 1);
         tex.LoadImage(textAsset.bytes);
+        textures.Add(tex);
         return tex;
     }
 

@@ -63,7 +63,7 @@ public class OpenChapterDialog : DialogBase<OpenChapterDialogContext>
         }
         else
         {
-            normalPic.sprite = itemSprites[vo.ChapterId - 1];
+            normalPic.sprite = itemSprites[vo.ChapterId - 1 > itemSprites.Length - 1 ? itemSprites.Length - 1 : vo.ChapterId - 1];
             // The level to pass is the end level of the previous chapter, looked up by ChapterId -
             // 1.
             ShowLevel(GameData.GetChapterVoById(vo.ChapterId - 1).EndLevel);

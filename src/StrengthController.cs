@@ -61,7 +61,7 @@ public class StrengthController : MonoSingleton<StrengthController>
 		var count = GetHeartCount();
 		if (count >= heartMaxCount) return;
 
-		SetHeartCount(count + addCount);
+		SetHeartCount(Math.Min(count + addCount, heartMaxCount));
 	}
 	
 	/// <summary>
@@ -76,7 +76,7 @@ public class StrengthController : MonoSingleton<StrengthController>
 			SetStartRecoverTime(DateTime.Now);
 		}
 
-		if (count <= 0)
+		if (count < removeCount)
 		{
 			return false;
 		}
