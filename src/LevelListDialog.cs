@@ -45,9 +45,8 @@ public class LevelListDialog : DialogBase<LevelListDialogContext> {
         sceneName = context.From;
         playingLevel = dialogContext.PlayingLevel;
         raycastMask.gameObject.SetActive(false);
-        // ChapterType 2 marks a paid chapter, whose progress is tracked separately from the main
-        // level progress.
-        if (dialogContext.ChapterVo.ChapterType == 2) {
+        // A paid chapter's progress is tracked separately from the main level progress.
+        if (dialogContext.ChapterVo.ChapterType == ChapterType.NeedBuy) {
             InitPayLevels();
         }
         else {

@@ -52,9 +52,8 @@ public class OpenChapterDialog : DialogBase<OpenChapterDialogContext>
         base.Initialize(context);
         vo = dialogContext.Vo;
         chapterId = vo.ChapterId;
-        // ChapterType 2 is a paid chapter and shows a price; any other type shows the level that
-        // must be passed.
-        if (vo.ChapterType == 2)
+        // A paid chapter shows a price; any other type shows the level that must be passed.
+        if (vo.ChapterType == ChapterType.NeedBuy)
         {
             // Clamps to the last sprite so chapter ids beyond the sprite array reuse the final
             // picture.
