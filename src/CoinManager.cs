@@ -28,7 +28,7 @@ public static class AddCreditsAction
 	/// <summary>
 	/// A coin flies from the given position onto the coin icon.
 	/// </summary>
-	public static void AddCreaits(int coins, Image icon, Vector3 from)
+	public static void AddCredits(int coins, Image icon, Vector3 from)
 	{
 		var coin = Object.Instantiate(icon, icon.transform.parent);
 		coin.transform.position = from;

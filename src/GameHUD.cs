@@ -121,14 +121,14 @@ public class GameHUD : MonoSingleton<GameHUD>
         }
         SoundHelper.PlaySound("small_game_show");
         // Whether a life can be paid is read before the heart is removed below.
-        var cosnumeHeart = MonoSingleton<StrengthController>.Instance.GetHeartCount() > 0;
+        var consumeHeart = MonoSingleton<StrengthController>.Instance.GetHeartCount() > 0;
         var isLastLevel = currentLevel == GameData.GetMaxLevelCount();
         if (!isLastLevel)
         {
-            GameData.GotoNext(currentLevel, cosnumeHeart, () =>{
+            GameData.GotoNext(currentLevel, consumeHeart, () =>{
                 // The heart is removed at once while its animation plays.
                 MonoSingleton<StrengthController>.Instance.RemoveHeart(1);
-                strengthView.DoRemoveHearAnim(arrow.transform.position,() =>
+                strengthView.DoRemoveHeartAnim(arrow.transform.position,() =>
                 {
                     SceneNavigator.GoGame(TransitionType.Flash);
                 });
@@ -240,11 +240,11 @@ public class GameHUD : MonoSingleton<GameHUD>
     {
          // Report.
 		var levelIndex = GameData.GetCurrentLevel();
-		var cols = GameData.GetUserCoins();
+		var coins = GameData.GetUserCoins();
 		var hearts = MonoSingleton<StrengthController>.Instance.GetHeartCount();
 		// Levels are zero-padded to four digits, e.g. 7 gives "L0007_0007".
 		var levelIndexStr = levelIndex.ToString("0000");
-		PlatformAPI.ReportEvent(type, "L" + levelIndexStr + "_" + levelIndexStr, string.Format("{0}@{1}", cols, hearts));
+		PlatformAPI.ReportEvent(type, "L" + levelIndexStr + "_" + levelIndexStr, string.Format("{0}@{1}", coins, hearts));
     }
 
     public void OpenNextButton()

@@ -128,7 +128,7 @@ public class HintDialog : DialogBase<HintDialogContext>
         for (var i = 0; i < hintVO.Step.Count; i++)
         {
             var item = Instantiate(_itemPre, itemParent);
-            item.SetData(GetTextWithName(hintVO.Step[i].PicName), hintVO.Step[i].Message);
+            item.SetData(GetTextureWithName(hintVO.Step[i].PicName), hintVO.Step[i].Message);
             items.Add(item);
         }
     }
@@ -156,7 +156,7 @@ public class HintDialog : DialogBase<HintDialogContext>
         }
     }
     
-    Texture GetTextWithName(string name)
+    Texture GetTextureWithName(string name)
     {
         // Hint pictures are stored as raw image bytes in a TextAsset, not as Texture assets, so
         // they are decoded here; a missing file falls back to defaultTexture.
@@ -326,7 +326,7 @@ public class HintDialog : DialogBase<HintDialogContext>
         {
             isVideoRewarded = false;
             GameData.AddUserCoins(adFreeCoins);
-            AddCreditsAction.AddCreaits(adFreeCoins, MonoSingleton<CoinManager>.Instance.GetIcon(), Vector3.zero);
+            AddCreditsAction.AddCredits(adFreeCoins, MonoSingleton<CoinManager>.Instance.GetIcon(), Vector3.zero);
         }
         RefreshAdState();
     }

@@ -59,7 +59,7 @@ public class HomeController: SceneBaseController
 		{
 			raycastMask.gameObject.SetActive(true);
 			MonoSingleton<StrengthController>.Instance.RemoveHeart(1);
-            strengthView.DoRemoveHearAnim(playButton.transform.position,()=>{
+            strengthView.DoRemoveHeartAnim(playButton.transform.position,()=>{
                 SceneNavigator.GoGame(TransitionType.Flash);    
             });
 		}
@@ -81,12 +81,12 @@ public class HomeController: SceneBaseController
 	private void OnClickPayChapterButton()
 	{
 		SoundHelper.PlaySound("button_click");
-		var curChapterId = GameData.GetChapterVoByLevel(currentLevel);
+		var curChapterVo = GameData.GetChapterVoByLevel(currentLevel);
 		// Paid chapters are numbered after the free ones, e.g. with 3 free chapters, chapter 5
 		// becomes paid index 1.
 		var freeChapterCount = CollectionHelper.FindAll<int, ChapterVO>(GameData.ChaptersVos, x => x.ChapterType == ChapterType.Free).Count;
 		// A free current chapter shows the first paid chapter.
-		var curChapterIndex = curChapterId.ChapterType == ChapterType.NeedBuy ? curChapterId.ChapterId - freeChapterCount - 1 : 0;
+		var curChapterIndex = curChapterVo.ChapterType == ChapterType.NeedBuy ? curChapterVo.ChapterId - freeChapterCount - 1 : 0;
 		var ctx = new PayChapterDialogContext(curChapterIndex);
 		DialogManager.ShowDialog(DialogType.PayChapterDialog, ctx, DialogShowOption.STACK);
 	}

@@ -23,7 +23,7 @@ public class IapRow : MonoBehaviour
 			priceText.text = price;
 	}
 
-	public void SetDate( int index )
+	public void SetCoinImage( int index )
 	{
 		// Index must fall within coinSprites or this throws.
 		coinImage.sprite = coinSprites[index];

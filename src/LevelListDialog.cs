@@ -119,12 +119,12 @@ public class LevelListDialog : DialogBase<LevelListDialogContext> {
 
     private void GoGameAction(LevelListItem item) {
         if (currentPlayingItem != null)
-            currentPlayingItem.SetSelectSate(false);
+            currentPlayingItem.SetSelectState(false);
         currentPlayingItem = item;
         // Blocks further taps while the heart animation runs before the scene change.
         raycastMask.gameObject.SetActive(true);
-        item.SetSelectSate(true);
-        strengthView.DoRemoveHearAnim(item.transform.position, () => {
+        item.SetSelectState(true);
+        strengthView.DoRemoveHeartAnim(item.transform.position, () => {
             SceneNavigator.GoGame(TransitionType.Flash);
         });
     }

@@ -38,11 +38,11 @@ public class LevelListItem : MonoBehaviour
 		levelText.text = level.ToString();
 		passIcon.SetActive(state == LevelListItemState.Pass);
 		lockIcon.SetActive(state == LevelListItemState.Lock);
-		SetSelectSate(isPlaying);
+		SetSelectState(isPlaying);
 		button.onClick.AddListener(OnClicked);
 	}
 
-	public void SetSelectSate(bool isSelected)
+	public void SetSelectState(bool isSelected)
 	{
 		selectIcon.SetActive(isSelected);
 	}

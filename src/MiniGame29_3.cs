@@ -54,10 +54,10 @@ public class MiniGame29_3 : MiniGame
     {
         // Lines sharing an endpoint always meet there, so they are skipped instead of counted as
         // crossing.
-        List<L> ls = new List<L>();
+        List<Line> ls = new List<Line>();
         foreach (var line in lines)
         {
-            ls.Add(line.GetL());
+            ls.Add(line.GetLine());
         }
 
         for (int i = 0; i < lines.Count - 1; i++)
@@ -134,7 +134,7 @@ public class MiniGame29_3 : MiniGame
     /// <summary>
     /// 线条结构体
     /// </summary>
-    public struct L
+    public struct Line
     {
         public Vector2 A;
         public Vector2 B;
@@ -143,7 +143,7 @@ public class MiniGame29_3 : MiniGame
     /// <summary>
     /// 中垂线结构体
     /// </summary>
-    private struct F
+    private struct PerpendicularBisector
     {
         /// <summary>
         /// 当AB在一条水平线上时

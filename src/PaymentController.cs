@@ -15,7 +15,7 @@ public class PaymentController : MonoSingleton<PaymentController>
 			if (paid)
 			{
 				GameData.AddUserCoins(unit.Coins);
-				AddCreditsAction.AddCreaits(unit.Coins, MonoSingleton<CoinManager>.Instance.GetIcon(), Vector3.zero);
+				AddCreditsAction.AddCredits(unit.Coins, MonoSingleton<CoinManager>.Instance.GetIcon(), Vector3.zero);
 			}
 		});
 	}

@@ -7,14 +7,14 @@ public class RotateAnimation : MonoBehaviour
 {
 	public float speed = -75f;
 	private float lastTime;
-	private bool isCancled;
+	private bool isCancelled;
 	void Start () {
 		lastTime = Time.realtimeSinceStartup;
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		if (isCancled) {
+		if (isCancelled) {
 			return;
 		}
 		var delta = Time.realtimeSinceStartup - lastTime;
@@ -27,12 +27,12 @@ public class RotateAnimation : MonoBehaviour
 
 	public void StopAnim()
 	{
-		isCancled = true;
+		isCancelled = true;
 	}
 
 	public void StartAnim()
 	{
-		isCancled = false;
+		isCancelled = false;
 		lastTime = Time.realtimeSinceStartup;
 	}
 }

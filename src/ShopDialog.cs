@@ -55,7 +55,7 @@ public class ShopDialog : DialogBase
 			if (i < units.Count)
 			{
 				rows[i].Fill(units[i]);
-				rows[i].SetDate(i);
+				rows[i].SetCoinImage(i);
 			}
 		}
 		closeButton.onClick.AddListener(Close);

@@ -21,7 +21,7 @@ public class StrengthView : MonoBehaviour
 	/// <summary>
 	/// A heart flies from the icon to the position, bursts there, and then onDone runs.
 	/// </summary>
-	public void DoRemoveHearAnim(Vector3 position, Action onDone)
+	public void DoRemoveHeartAnim(Vector3 position, Action onDone)
 	{
 		var icon = animItem.strengthIconRect;
 		var startPosition = icon.localPosition;
