@@ -106,7 +106,7 @@ public class MiniGame29_2 : MiniGame
         // Killing the previous tween first means rapid clicks always end at the latest index, not
         // a half-finished angle.
         sequence = ResetSequence(sequence);
-        sequence.Append(wheel.rectTransform.DORotate(Vector3.forward * (float)currentIndex * 60f, 0.3f, RotateMode.Fast));
+        sequence.Append(wheel.rectTransform.DORotate(Vector3.forward * currentIndex * 60f, 0.3f, RotateMode.Fast));
     }
 
     /// <summary>

@@ -54,12 +54,6 @@ public class MiniGame29_3 : MiniGame
     {
         // Lines sharing an endpoint always meet there, so they are skipped instead of counted as
         // crossing.
-        List<Line> ls = new List<Line>();
-        foreach (var line in lines)
-        {
-            ls.Add(line.GetLine());
-        }
-
         for (int i = 0; i < lines.Count - 1; i++)
         {
             for (int j = i + 1; j < lines.Count; j++)

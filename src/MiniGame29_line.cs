@@ -27,10 +27,6 @@ public class MiniGame29_line : MonoBehaviour
 
     public MiniGame29_3.Line GetLine()
     {
-        Vector3 point1pos = point1.rect.anchoredPosition;
-        Vector3 point2pos = point2.rect.anchoredPosition;
-        // middle is computed but not used.
-        Vector3 middle = point1pos + point2pos;
         return new MiniGame29_3.Line()
         {
             A = point1.rect.anchoredPosition,
